@@ -41,10 +41,11 @@ public class UILabel : UIWidget {
   /// bottom-left, top-left, top-right and bottom-right for each character but space, '\r' and '\n'.
   /// </summary>
   void LateUpdate() {
-    if (mBuilt == fontSize + "\n" + text) {
+    string built = fontSize + "\n" + text;
+    if (mBuilt == built) {
       return;
     }
-    mBuilt = fontSize + "\n" + text;
+    mBuilt = built;
     geometry.verts = new BetterList<Vector3>();
     float x = 0, y = 0, w = fontSize / 2f, h = fontSize;
     foreach (char c in text) {
