@@ -138,7 +138,7 @@ public static class Debug {
   }
 
   public static void LogException(System.Exception exception) {
-    if (disableLogging || logLevel > 3) {
+    if (!disableLogging && logLevel != 0) {
       UnityEngine.Debug.LogException(exception);
     }
   }

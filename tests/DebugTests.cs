@@ -69,15 +69,14 @@ public class DebugTests {
     Debug.Break();
     Assert.Equal(new[] { "Break: the game is paused" }, Lines(output));
 
-    Debug.disableLogging = false;
-    Debug.logLevel = 3;
-    Debug.LogException(new InvalidOperationException("quiet"));
-    Assert.Empty(Lines(errors));
-    Debug.logLevel = 4;
-    Debug.LogException(new InvalidOperationException("loud"));
     Debug.disableLogging = true;
-    Debug.logLevel = 0;
     Debug.LogException(new InvalidOperationException("disabled"));
-    Assert.Equal(new[] { "System.InvalidOperationException: loud", "System.InvalidOperationException: disabled" }, Lines(errors));
+    Debug.disableLogging = false;
+    Debug.logLevel = 0;
+    Debug.LogException(new InvalidOperationException("level 0"));
+    Assert.Empty(Lines(errors));
+    Debug.logLevel = 1;
+    Debug.LogException(new InvalidOperationException("level 1"));
+    Assert.Equal(new[] { "System.InvalidOperationException: level 1" }, Lines(errors));
   }
 }
