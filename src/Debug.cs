@@ -24,16 +24,13 @@ public static class Debug {
     if (disableLogging || logLevel < 3){
       return;
     }
-    var mes = message;
     // Messages longer than MAX_LENGTH go out as separate entries, each with its own prefix. A
     // 2500-character message gives entries of 1000, 1000 and 500.
-    if(mes.Length > MAX_LENGTH){
-      UnityEngine.Debug.Log("LOG_INFO " + mes.Substring(0,MAX_LENGTH));
-      Log(mes.Substring(MAX_LENGTH));
+    if(message.Length > MAX_LENGTH){
+      UnityEngine.Debug.Log("LOG_INFO " + message.Substring(0,MAX_LENGTH));
+      Log(message.Substring(MAX_LENGTH));
     }else{
-      mes = "LOG_INFO " + mes;
-      message = mes;
-      UnityEngine.Debug.Log(message);
+      UnityEngine.Debug.Log("LOG_INFO " + message);
     }
   }
 
@@ -41,14 +38,11 @@ public static class Debug {
     if (disableLogging || logLevel < 3){
       return;
     }
-    var mes = message;
-    if(mes.Length > MAX_LENGTH){
-      UnityEngine.Debug.Log("LOG_INFO " + mes.Substring(0,MAX_LENGTH));
-      Log(mes.Substring(MAX_LENGTH));
+    if(message.Length > MAX_LENGTH){
+      UnityEngine.Debug.Log("LOG_INFO " + message.Substring(0,MAX_LENGTH));
+      Log(message.Substring(MAX_LENGTH));
     }else{
-      mes = "LOG_INFO " + mes;
-      message = mes;
-      UnityEngine.Debug.Log(message, context);
+      UnityEngine.Debug.Log("LOG_INFO " + message, context);
     }
   }
 
@@ -85,14 +79,11 @@ public static class Debug {
     if (disableLogging || logLevel < 2){
       return;
     }
-    var mes = message;
-    if(mes.Length > MAX_LENGTH){
-      UnityEngine.Debug.LogWarning("LOG_WARNING " + mes.Substring(0,MAX_LENGTH));
-      LogWarning(mes.Substring(MAX_LENGTH));
+    if(message.Length > MAX_LENGTH){
+      UnityEngine.Debug.LogWarning("LOG_WARNING " + message.Substring(0,MAX_LENGTH));
+      LogWarning(message.Substring(MAX_LENGTH));
     }else{
-      mes = "LOG_WARNING " + mes;
-      message = mes;
-      UnityEngine.Debug.LogWarning(message);
+      UnityEngine.Debug.LogWarning("LOG_WARNING " + message);
     }
   }
 
@@ -100,14 +91,11 @@ public static class Debug {
     if (disableLogging || logLevel < 2){
       return;
     }
-    var mes = message;
-    if(mes.Length > MAX_LENGTH){
-      UnityEngine.Debug.LogWarning("LOG_WARNING " + mes.Substring(0,MAX_LENGTH));
-      LogWarning(mes.Substring(MAX_LENGTH));
+    if(message.Length > MAX_LENGTH){
+      UnityEngine.Debug.LogWarning("LOG_WARNING " + message.Substring(0,MAX_LENGTH));
+      LogWarning(message.Substring(MAX_LENGTH));
     }else{
-      mes = "LOG_WARNING " + mes;
-      message = mes;
-      UnityEngine.Debug.LogWarning(message, context);
+      UnityEngine.Debug.LogWarning("LOG_WARNING " + message, context);
     }
   }
 
