@@ -125,8 +125,8 @@ public class EmojiLabel : MonoBehaviour
 		int add = 0;
 		for (int i = 0; i < tmp.Length; i++)
 		{
-			char tmpResult = tmp [i];
-			if (tmpResult == '%') {
+			char character = tmp [i];
+			if (character == '%') {
 				if (i + 1 < tmp.Length) {
 					if (int.TryParse (tmp [i + 1].ToString (), out result)) {
 						// Spaces, '\r' and '\n' have no quad of four vertices, so they are left
@@ -146,10 +146,10 @@ public class EmojiLabel : MonoBehaviour
 						}
 				}
 			}
-			if (tmpResult == '\n') {
+			if (character == '\n') {
 				line_count--;
 			}
-			if (tmpResult != ' ' && tmpResult != '\r') {
+			if (character != ' ' && character != '\r') {
 				label_count++;
 			}
 		}
@@ -161,8 +161,8 @@ public class EmojiLabel : MonoBehaviour
 		for (int i = 0; i < str.Length; i++)
 		{
 			int result;
-			char tmpResult = str[i];
-			if (tmpResult == '%') {
+			char character = str[i];
+			if (character == '%') {
 				if (i + 1 < str.Length) {
 					if (int.TryParse (str[i + 1].ToString (), out result)) {
 						str = str.Remove (i, 2);
