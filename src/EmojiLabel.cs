@@ -185,7 +185,7 @@ public class EmojiLabel : MonoBehaviour
 		{
 			return;
 		}
-		float orginalW = 0, orginalH = 0;
+		float emojiWidth = 0, emojiHeight = 0;
 
 		for (int i = 0; i < m_spritePosition.size; i++)
 		{
@@ -194,11 +194,11 @@ public class EmojiLabel : MonoBehaviour
 			emojiObj.spriteName = m_spriteNameList[i];		// 顔文字を設定
 			emojiObj.MakePixelPerfect ();
 			emojiObj.depth = m_UILabel.depth;
-			orginalW = m_spritePosition [i].z * emojiSizeRatio * GetEmojiRatio(m_spriteNameList[i]);
+			emojiWidth = m_spritePosition [i].z * emojiSizeRatio * GetEmojiRatio(m_spriteNameList[i]);
 			// Height follows the sprite's pixel-perfect aspect. Width 20 with ratio 1 and
 			// "Emoji_1" gives 28.
-			orginalH = (float)emojiObj.height / (float)emojiObj.width * orginalW;
-			emojiObj.SetRect (m_spritePosition [i].x - orginalW / 2, m_spritePosition [i].y - orginalH / 2, orginalW, orginalH);
+			emojiHeight = (float)emojiObj.height / emojiObj.width * emojiWidth;
+			emojiObj.SetRect (m_spritePosition [i].x - emojiWidth / 2, m_spritePosition [i].y - emojiHeight / 2, emojiWidth, emojiHeight);
 			m_spriteList.Add (emojiObj);
 		}
 		m_preSize = m_UILabel.fontSize;
