@@ -122,7 +122,6 @@ public class EmojiLabel : MonoBehaviour
 		int label_count = 0, line_count = 0;
 		int result;
 		BetterList<Vector3> geometryVec = m_UILabel.geometry.verts;
-		int add = 0;
 		for (int i = 0; i < tmp.Length; i++)
 		{
 			char character = tmp [i];
@@ -132,9 +131,9 @@ public class EmojiLabel : MonoBehaviour
 						// Spaces, '\r' and '\n' have no quad of four vertices, so they are left
 						// out of the index. The digit's quad gives the right edge, so the sprite
 						// spans both code characters.
-						Vector3 vec1 = geometryVec.buffer [(label_count + line_count - add) * 4 + 0];
-						Vector3 vec2 = geometryVec.buffer [(label_count + line_count - add) * 4 + 1];
-						Vector3 vec4 = geometryVec.buffer [(label_count + line_count + 1 - add) * 4 + 3];
+						Vector3 vec1 = geometryVec.buffer [(label_count + line_count) * 4 + 0];
+						Vector3 vec2 = geometryVec.buffer [(label_count + line_count) * 4 + 1];
+						Vector3 vec4 = geometryVec.buffer [(label_count + line_count + 1) * 4 + 3];
 
 						float posX = (vec1.x + vec4.x) / 2;
 						float posY = (vec1.y + vec2.y) / 2;
